@@ -4,7 +4,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Core.Business.Parsers;
 using Core.Contracts;
 using Core.Contracts.Services;
 using Core.Models.ApplicationModels;

@@ -1,0 +1,6 @@
+namespace Core.Contracts
+{
+    public interface IDataRepository
+    {
+    }
+}

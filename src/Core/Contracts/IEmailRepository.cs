@@ -1,0 +1,9 @@
+using Core.Models.ApplicationModels;
+
+namespace Core.Contracts
+{
+    public interface IEmailRepository : IGenericRepository<Email>
+    {
+        Email GetByName(string name);
+    }
+}

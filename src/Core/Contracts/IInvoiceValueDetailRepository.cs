@@ -1,0 +1,8 @@
+using Core.Models.ApplicationModels.Invoices;
+
+namespace Core.Contracts
+{
+    public interface IInvoiceValueDetailRepository : IGenericRepository<InvoiceValueDetail>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Core.Models.ApplicationModels;
+
+namespace Core.Contracts
+{
+    public interface IProductPhotoRepository : IGenericRepository<ProductPhoto>
+    {
+    }
+}

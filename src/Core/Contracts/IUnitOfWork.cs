@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace Core.Contracts
+{
+    public interface IUnitOfWork
+    {
+        TRepository GetRepository<TRepository>();
+        Task SaveAsync();
+    }
+}

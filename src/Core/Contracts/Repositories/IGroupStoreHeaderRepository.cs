@@ -1,0 +1,9 @@
+using Core.Contracts;
+using Core.Models.ApplicationModels;
+
+namespace Core.Contracts.Repositories
+{
+    public interface IGroupStoreHeaderRepository : IGenericRepository<GroupStoreHeader>
+    {
+    }
+}

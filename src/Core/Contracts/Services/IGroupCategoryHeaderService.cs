@@ -1,0 +1,8 @@
+using Core.Models.ApplicationModels;
+
+namespace Core.Contracts.Services
+{
+    public interface IGroupCategoryHeaderService : IGenericService<GroupCategoryHeader>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Microsoft.AspNetCore.Identity;
+
+namespace Core.Models.ApplicationModels
+{
+    public class AppUser : IdentityUser
+    {
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Core.Models.ApplicationModels
+{
+    public enum OrderErrorCodes
+    {
+        CartEmpty = 1,
+        TotalAmountMismatch
+    }
+}

@@ -1,0 +1,12 @@
+namespace Core.Models.ApplicationModels
+{
+    public enum OrderItemsErrorCodes
+    {
+        NotFound = 1,
+        Inactive,
+        ProductItemNotFound,
+        ProductItemInactive,
+        InsufficientStock,
+        PriceMissmatch
+    }
+}

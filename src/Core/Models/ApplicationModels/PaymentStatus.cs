@@ -1,0 +1,9 @@
+namespace Core.Models.ApplicationModels
+{
+    public enum PaymentStatus
+    {
+        Pending = 1,
+        Approved,
+        Rejected
+    }
+}

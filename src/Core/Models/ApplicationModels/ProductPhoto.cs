@@ -1,0 +1,8 @@
+namespace Core.Models.ApplicationModels
+{
+    public class ProductPhoto
+    {
+        public int Id { get; set; }
+        public string Group { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace CrossCutting.Helpers
+{
+    public interface IGenericResult
+    {
+        bool Success { get; }
+        List<string> Errors { get; set; }
+        void AddError(string error);
+    }
+}

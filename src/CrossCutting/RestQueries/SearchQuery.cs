@@ -1,0 +1,7 @@
+namespace CrossCutting.RestQueries
+{
+    public class SearchQuery : PagedQuery
+    {
+        public string Term { get; set; }
+    }
+}

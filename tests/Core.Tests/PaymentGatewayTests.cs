@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using Core.Business.PaymentGateway;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class PaymentGatewayTests
+    {
+        private static readonly Dictionary<string, string> Settings = new Dictionary<string, string>
+        {
+            { "APIKey", "mall-api-key" }, { "Password", "mall-password" }
+        };
+
+        [Fact]
+        public void RedPayGatewayRejectsNotificationsWithAnotherApiKeyOrNoReference()
+        {
+            var gateway = new PaymentMethodFactory().CreatePaymentMethodAsync(typeof(RedPayGateway), Settings, null, 1, null);
+
+            var otherKey = gateway.ValidatePayment(new Dictionary<string, object>
+            {
+                { "APIKey", "someone-else" }, { "ReferenceNumber", "7" }, { "Amount", "10.00" }, { "ResponseCode", "002" }
+            });
+            var noReference = gateway.ValidatePayment(new Dictionary<string, object>
+            {
+                { "APIKey", "mall-api-key" }, { "Amount", "10.00" }, { "ResponseCode", "002" }
+            });
+
+            Assert.False(otherKey.Success);
+            Assert.Equal(new[] { "API Keys don't match." }, otherKey.Errors);
+            Assert.False(noReference.Success);
+            Assert.Equal(new[] { "Reference Number couldn't be retrieved." }, noReference.Errors);
+        }
+    }
+}
