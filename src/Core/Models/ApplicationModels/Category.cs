@@ -11,7 +11,6 @@ namespace Core.Models.ApplicationModels
         [ForeignKey(nameof(SubCategory.IdCategory))]
         public ICollection<SubCategory> SubCategories { get; set; } = new List<SubCategory>();
 
-        [ForeignKey(nameof(StoreCategory.IdCategory))]
         public ICollection<StoreCategory> StoresCategories { get; set; } = new List<StoreCategory>();
     }
 }

@@ -36,7 +36,6 @@ namespace Core.Models.ApplicationModels
         [ForeignKey(nameof(IdStatusProduct))]
         public StatusProduct StatusProduct { get; set; }
 
-        [ForeignKey(nameof(ProductItem.IdProduct))]
         public ICollection<ProductItem> ProductsItems { get; set; } = new List<ProductItem>();
 
         [ForeignKey(nameof(ProductAttribute.IdProduct))]

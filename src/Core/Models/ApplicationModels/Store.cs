@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Core.Models.ApplicationModels
 {
@@ -12,7 +11,6 @@ namespace Core.Models.ApplicationModels
         public string ReturnPolicy { get; set; }
         public string LogoSmall { get; set; }
 
-        [ForeignKey(nameof(StoreCategory.IdStore))]
         public ICollection<StoreCategory> StoresCategories { get; set; } = new List<StoreCategory>();
     }
 }

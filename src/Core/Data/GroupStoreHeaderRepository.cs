@@ -1,0 +1,12 @@
+using Core.Contracts.Repositories;
+using Core.Models.ApplicationModels;
+
+namespace Core.Data
+{
+    public class GroupStoreHeaderRepository : GenericRepository<GroupStoreHeader>, IGroupStoreHeaderRepository
+    {
+        public GroupStoreHeaderRepository(ApplicationDbContext context) : base(context)
+        {
+        }
+    }
+}
