@@ -80,7 +80,7 @@ namespace Core.Tests
         public ProductService Products() => new ProductService(UnitOfWork, null, Assets);
 
         public OrderService Orders(Core.Business.Services.EmailService emailService = null) => new OrderService(UnitOfWork, null, emailService,
-            NullLogger<OrderService>.Instance, Products(), null, new OrderPagedResultConfiguration());
+            NullLogger<OrderService>.Instance, Products(), new TaxService(UnitOfWork, null), new OrderPagedResultConfiguration());
 
         public DeliveryService Deliveries() => new DeliveryService(UnitOfWork, null, new AddressService(UnitOfWork, null),
             new ShipmentService(UnitOfWork, null), new DeliveryMethodConfiguration

@@ -1,14 +1,47 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Core.Models.ApplicationModels;
 using Core.Models.Enums;
 using CrossCutting.RestQueries;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Core.Tests
 {
     public class OrderTests
     {
+        [Fact]
+        public async Task CheckedCartBecomesAnOrderWithDetailsAndTaxedItems()
+        {
+            using var db = new MallDatabase();
+            var orders = db.Orders();
+            var checkedCart = await orders.ValidateCart(db.Cart());
+
+            var result = await orders.CreateOrder(db.Cart(), MallDatabase.UserId, checkedCart);
+
+            var order = await orders.GetByIdAsync(result.IdOrder);
+            Assert.True(result.Success);
+            Assert.Equal((200m, (int)OrderStatusEnum.PaymentPending), (order.Amount, order.OrderStatus.Id));
+            Assert.Equal(new[] { (db.Shop.Id, 100m, 1m), (db.OtherShop.Id, 50m, 2m) },
+                order.OrderDetails.OrderBy(d => d.Id).Select(d => (d.IdStore, d.Price.Value, d.Quantity.Value)));
+            var items = JsonConvert.DeserializeObject<List<Product>>(order.OrderInfo).Select(p => p.ProductsItems.Single());
+            Assert.Equal(new[] { 13.79m, 6.90m }, items.Select(i => i.ApplicableTaxes.Single(t => t.Name == "IVA" && t.Sign == '-').Amount.Value));
+        }
+
+        [Fact]
+        public async Task OrderOfAnUnknownUserIsNotStored()
+        {
+            using var db = new MallDatabase();
+            var orders = db.Orders();
+
+            var result = await orders.CreateOrder(db.Cart(), "nobody", await orders.ValidateCart(db.Cart()));
+
+            Assert.False(result.Success);
+            Assert.Equal(0, result.IdOrder);
+            Assert.Empty(db.Context.Set<Order>());
+        }
+
         [Fact]
         public async Task UserSeesOnlyTheirConfirmedOrdersNewestFirst()
         {

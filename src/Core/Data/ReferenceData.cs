@@ -33,6 +33,8 @@ namespace Core.Data
                 ("DeliveryWithCostCaption", "Envío a domicilio")
             };
             modelBuilder.Entity<Shopping>().HasData(parameters.Select((p, i) => new Shopping { Id = i + 1, Name = p.Name, Value = p.Value }));
+
+            modelBuilder.Entity<Tax>().HasData(new Tax { Id = 1, Name = "IVA", Sign = '-', Percentage = 16, Active = true });
         }
     }
 }
