@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Core.Business.Services;
 using Core.Contracts.Data;
 using Core.Data;
 using Core.Models.ApplicationModels;
+using EmailService;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -81,6 +83,19 @@ namespace Core.Tests
 
         public OrderService Orders(Core.Business.Services.EmailService emailService = null) => new OrderService(UnitOfWork, null, emailService,
             NullLogger<OrderService>.Instance, Products(), new TaxService(UnitOfWork, null), new OrderPagedResultConfiguration());
+
+        public Core.Business.Services.EmailService Emails(int smtpPort) => new Core.Business.Services.EmailService(UnitOfWork, null,
+            new EmailSender(new EmailConfiguration { Host = "127.0.0.1", Port = smtpPort }), new StoreService(UnitOfWork, null),
+            NullLogger<Core.Business.Services.EmailService>.Instance, Assets, new FrontConfiguration { BaseUrl = "https://mall.com", LinkEmailWeb = "/correo" });
+
+        /// <summary>The cart checked and ordered, to be delivered home; the order as the services read it.</summary>
+        public async Task<Order> PlaceOrder(OrderService orders)
+        {
+            var result = await orders.CreateOrder(Cart(), UserId, await orders.ValidateCart(Cart()));
+            var order = await orders.GetByIdAsync(result.IdOrder);
+            await Deliveries().AssignDeliveryToOrder(order, new SelectedDelivery { IdType = 2, Amount = 100, IdUserAddress = Address.Id });
+            return await orders.GetByIdAsync(result.IdOrder);
+        }
 
         public DeliveryService Deliveries() => new DeliveryService(UnitOfWork, null, new AddressService(UnitOfWork, null),
             new ShipmentService(UnitOfWork, null), new DeliveryMethodConfiguration

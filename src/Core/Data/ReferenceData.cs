@@ -9,6 +9,19 @@ namespace Core.Data
     /// </summary>
     public static class ReferenceData
     {
+        private const string Header = "<html><body><img src=\"@Domain@ShoppingLogo\" alt=\"@ShoppingName\"/>";
+
+        private const string Footer = "<p>@ShoppingName, @ShoppingAddress, @ShoppingPhone, <a href=\"@UrlShopping\">@LinkShopping</a></p>"
+            + "<p>Ayuda: @HelpDeskPhone, @HelpDeskMail</p><p><a href=\"@LinkRedInstagram\">Instagram</a> "
+            + "<a href=\"@LinkRedFacebook\">Facebook</a> <a href=\"@LinkRedTwitter\">Twitter</a></p></body></html>";
+
+        private const string OrderSummary = "<p>Pedido @IdOrder del @OrderDate, de @UserName, entrega en @UserAddress (@ShippingStatusDescription).</p>";
+
+        private const string ProductRow = "<tr><td><img src=\"@StorePhoto\"/></td><td>@ProductBranch</td><td><img src=\"@ProductPhoto\"/></td>"
+            + "<td>@ProductName</td><td>@ProductDescription</td><td>@ProductQuantity</td><td>@UnitTotal</td></tr>";
+
+        private const string From = "no-reply@mall.example.com";
+
         public static void Seed(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<OrderStatus>().HasData(
@@ -35,6 +48,37 @@ namespace Core.Data
             modelBuilder.Entity<Shopping>().HasData(parameters.Select((p, i) => new Shopping { Id = i + 1, Name = p.Name, Value = p.Value }));
 
             modelBuilder.Entity<Tax>().HasData(new Tax { Id = 1, Name = "IVA", Sign = '-', Percentage = 16, Active = true });
+
+            modelBuilder.Entity<Email>().HasData(
+                new Email { Id = 1, Name = "ConfirmAccount", Subject = "Confirma tu cuenta", EmailFrom = From,
+                    Content = "<html><body><img src=\"@domain@ShoppingLogo\"/><p>Confirma tu cuenta en <a href=\"@Link\">este enlace</a>.</p></body></html>" },
+                new Email { Id = 2, Name = "RecoverPassword", Subject = "Recupera tu contraseña", EmailFrom = From,
+                    Content = "<html><body><img src=\"@domain@ShoppingLogo\"/><p>Crea una contraseña nueva en <a href=\"@Link\">este enlace</a>.</p></body></html>" },
+                new Email { Id = 3, Name = "ConfirmPassword", Subject = "Tu contraseña cambió", EmailFrom = From,
+                    Content = "<html><body><img src=\"@domain@ShoppingLogo\"/><p>Tu contraseña fue cambiada.</p></body></html>" },
+                new Email { Id = 4, Name = "ConfirmOrderCustomer", Subject = "Tu pedido está confirmado", EmailFrom = From,
+                    Content = Header + OrderSummary + "<p>Tiendas: <a href=\"@LinkStore\">@StoreInfo</a></p><table>@Table_Product</table>"
+                        + "<table>@Table_Store</table><p>IVA incluido: @IVA. Envío: @DeliveryCost. Total: @OrderTotal (@Total). Factura: @RequireInvoice</p>"
+                        + "<p><a href=\"@LinkOrderDetail\">Tu pedido</a> <a href=\"@LinkSiteCustomerAccount\">Tu cuenta</a> "
+                        + "<a href=\"@LinkContinue\">Seguir comprando</a> <a href=\"@LNKMailWeb\">Ver en la web</a> <a href=\"@TermsShopping\">Términos</a></p>" + Footer },
+                new Email { Id = 5, Name = "ConfirmOrderStore", Subject = "Nuevo pedido para tu tienda", EmailFrom = From,
+                    Content = Header + "<p>@StoreName:</p>" + OrderSummary + "<p>Cliente: <a href=\"mailto:@LNKCustomerMail\">@LNKCustomerMail</a></p>"
+                        + "<table>@Table_Product</table><table>@Table_Tax</table><p>Factura: @RequireInvoice</p><table>@Table_Invoice</table>"
+                        + "<p>Envío: @DeliveryCost. Total: @OrderTotal (@Total)</p><p><a href=\"@LNKOrderView\">Ver</a> <a href=\"@LNKOrderDetail\">Detalle</a> "
+                        + "<a href=\"@LNKWBO\">Backoffice</a> <a href=\"@LNKSiteCustomerAccount\">Sitio</a> <a href=\"@LNKMailWeb\">Ver en la web</a></p>" + Footer },
+                new Email { Id = 6, Name = "ConfirmOrderShopping", Subject = "Nuevo pedido en el centro comercial", EmailFrom = From,
+                    Content = Header + OrderSummary + "<p>Cliente: @LNKCustomerMail. Tiendas: @StoreInfo</p><table>@Table</table>"
+                        + "<p>IVA incluido: @IVA. Envío: @DeliveryCost. Total: @OrderTotal (@Total). Factura: @RequireInvoice</p>"
+                        + "<p><a href=\"@LNKOrderView\">Ver</a> <a href=\"@LNKOrderDetail\">Detalle</a> <a href=\"@LNKWBO\">Backoffice</a> "
+                        + "<a href=\"@LNKSiteCustomerAccount\">Sitio</a> <a href=\"@LNKMailWeb\">Ver en la web</a></p>" + Footer });
+
+            modelBuilder.Entity<EmailSubContent>().HasData(
+                new EmailSubContent { Id = 1, IdEmail = 4, Content = "<tr><td>@StoreName</td><td>@ProductName</td><td>@ProductDescription</td><td>@ProductQuantity</td><td>@UnitTotal</td></tr>" },
+                new EmailSubContent { Id = 2, IdEmail = 4, Content = "<tr><td>@StoreName</td><td>@StorePhone2</td><td>@StoreMail</td><td>@StorePolicy</td></tr>" },
+                new EmailSubContent { Id = 3, IdEmail = 5, Content = ProductRow },
+                new EmailSubContent { Id = 4, IdEmail = 5, Content = "<tr><td>@TaxName</td><td>@TaxValue</td></tr>" },
+                new EmailSubContent { Id = 5, IdEmail = 5, Content = "<tr><td>@InvoiceName</td><td>@InvoiceValue</td></tr>" },
+                new EmailSubContent { Id = 6, IdEmail = 6, Content = ProductRow });
         }
     }
 }

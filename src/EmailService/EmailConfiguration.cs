@@ -1,0 +1,8 @@
+namespace EmailService
+{
+    public class EmailConfiguration
+    {
+        public string Host { get; set; }
+        public int Port { get; set; }
+    }
+}
