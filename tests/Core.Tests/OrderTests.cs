@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Core.Models.ApplicationModels;
 using Core.Models.Enums;
 using CrossCutting.RestQueries;
+using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -40,6 +41,27 @@ namespace Core.Tests
             Assert.False(result.Success);
             Assert.Equal(0, result.IdOrder);
             Assert.Empty(db.Context.Set<Order>());
+        }
+
+        [Fact]
+        public async Task OrderAmountIsCheckedAndOnlyAPendingOrderChangesStatus()
+        {
+            using var db = new MallDatabase();
+            var orders = db.Orders();
+            var order = await db.PlaceOrder(orders);
+            await db.Context.Set<Order>().ExecuteUpdateAsync(s => s.SetProperty(o => o.InvoiceRequired, true));
+
+            Assert.Equal(300m, orders.GetOrderTotalAmount(order));
+            Assert.True((await orders.ValidateOrderPaymentAmount(order.Id, 300)).Success);
+            Assert.False((await orders.ValidateOrderPaymentAmount(order.Id, 200)).Success);
+            Assert.True(await orders.RemoveInvoiceRequired(order.Id));
+            Assert.False(await orders.RemoveInvoiceRequired(999));
+            Assert.True(await orders.CancelOrder(order.Id));
+            Assert.False(await orders.CancelOrder(order.Id));
+            Assert.False(await orders.ConfirmOrder(order.Id));
+
+            var stored = db.Find<Order>(order.Id);
+            Assert.Equal(((int)OrderStatusEnum.OrderCancelled, false), (stored.IdOrderStatus, stored.InvoiceRequired));
         }
 
         [Fact]

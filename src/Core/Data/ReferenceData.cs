@@ -9,6 +9,8 @@ namespace Core.Data
     /// </summary>
     public static class ReferenceData
     {
+        private const string RedPayUrl = "http://127.0.0.1:5180";
+
         private const string Header = "<html><body><img src=\"@Domain@ShoppingLogo\" alt=\"@ShoppingName\"/>";
 
         private const string Footer = "<p>@ShoppingName, @ShoppingAddress, @ShoppingPhone, <a href=\"@UrlShopping\">@LinkShopping</a></p>"
@@ -48,6 +50,15 @@ namespace Core.Data
             modelBuilder.Entity<Shopping>().HasData(parameters.Select((p, i) => new Shopping { Id = i + 1, Name = p.Name, Value = p.Value }));
 
             modelBuilder.Entity<Tax>().HasData(new Tax { Id = 1, Name = "IVA", Sign = '-', Percentage = 16, Active = true });
+
+            modelBuilder.Entity<PaymentMethod>().HasData(new PaymentMethod
+            {
+                Id = 1,
+                Name = "RedPayGateway",
+                Active = true,
+                Settings = "{\"APIKey\":\"mall-api-key\",\"Password\":\"mall-password\",\"CompanyId\":\"1\","
+                    + $"\"ApiTokenUrl\":\"{RedPayUrl}/api/token\",\"ApiReportUrl\":\"{RedPayUrl}/api/report\"}}"
+            });
 
             modelBuilder.Entity<Email>().HasData(
                 new Email { Id = 1, Name = "ConfirmAccount", Subject = "Confirma tu cuenta", EmailFrom = From,
