@@ -4,7 +4,6 @@
  */
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
 using MimeKit;
@@ -28,11 +27,12 @@ namespace Stubs
         }
 
         /// <summary>
-        /// The message as it was sent, its headers and body decoded.
+        /// The message as it was sent: the dots SMTP doubles at line starts made single again, its
+        /// headers and body decoded.
         /// </summary>
         public static MimeMessage Read(SmtpMessage message)
         {
-            return MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(message.Data)));
+            return MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(message.Data.Replace("\n..", "\n."))));
         }
     }
 }
