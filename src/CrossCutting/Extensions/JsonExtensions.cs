@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace CrossCutting.Extensions
 {
@@ -17,27 +16,18 @@ namespace CrossCutting.Extensions
         }
 
         /// <summary>
-        /// Reads one object: the JSON itself, or the only element of an array that holds one.
+        /// Reads the JSON as one T; false, with no result, where it is not one.
         /// </summary>
         public static bool TryDeserializeSingle<T>(this string json, out T result)
         {
-            result = default;
             try
             {
-                var token = JToken.Parse(json);
-                if (token is JArray array)
-                {
-                    if (array.Count != 1)
-                    {
-                        return false;
-                    }
-                    token = array[0];
-                }
-                result = token.ToObject<T>();
+                result = json.Deserialize<T>();
                 return result != null;
             }
             catch (JsonException)
             {
+                result = default;
                 return false;
             }
         }
