@@ -64,7 +64,7 @@ namespace Core.Business.Services
             // The ??= keeps any include list the caller built and only adds the default when none
             // was given.
             requestBase.IncludeProperties ??= "Store,Category,SubCategory,Brand,Unit,StatusProduct,ProductsItems,ProductsItems.Colour";
-            var data = await _productRepository.GetPagedResultsAsync(requestBase);
+            var data = await _productRepository.GetPagedResultsAsync(requestBase, predicate);
             
             return data;
         }

@@ -108,12 +108,14 @@ namespace Core.Tests
             var service = db.Products();
 
             var page = await service.GetPagedResultsAsync(new PagedQuery { OrderBy = "Name" });
+            var dear = await service.GetPagedResultsAsync(new PagedQuery(), p => p.Price > 60);
             var mugs = await service.GetPagedSearchResultsAsync(new SearchQuery { Term = "TAZA  cerámica" });
             var none = await service.GetPagedSearchResultsAsync(new SearchQuery { Term = "taza algodón" });
             var all = await service.GetPagedSearchResultsAsync(new SearchQuery());
 
             Assert.Equal(new[] { "Camisa azul", "Taza roja" }, page.Results.Select(p => p.Name));
             Assert.Equal("Tienda Uno", page.Results[0].Store.Name);
+            Assert.Equal("Tienda Uno", dear.Results.Single().Store.Name);
             Assert.Equal("Tienda Dos", mugs.Results.Single().Store.Name);
             Assert.Empty(none.Results);
             Assert.Equal(2, all.TotalCount);
