@@ -12,7 +12,7 @@ namespace Core.Tests
         };
 
         [Fact]
-        public void RedPayGatewayRejectsNotificationsWithAnotherApiKeyOrNoReference()
+        public void RedPayGatewayRejectsNotificationsWithAnotherApiKeyNoReferenceOrARefusedPayment()
         {
             var gateway = new PaymentMethodFactory().CreatePaymentMethodAsync(typeof(RedPayGateway), Settings, null, 1, null);
 
@@ -24,11 +24,17 @@ namespace Core.Tests
             {
                 { "APIKey", "mall-api-key" }, { "Amount", "10.00" }, { "ResponseCode", "002" }
             });
+            var refusedWithoutTransaction = gateway.ValidatePayment(new Dictionary<string, object>
+            {
+                { "APIKey", "mall-api-key" }, { "ReferenceNumber", "7" }, { "Amount", "10.00" }, { "ResponseCode", "001" }
+            });
 
             Assert.False(otherKey.Success);
             Assert.Equal(new[] { "API Keys don't match." }, otherKey.Errors);
             Assert.False(noReference.Success);
             Assert.Equal(new[] { "Reference Number couldn't be retrieved." }, noReference.Errors);
+            Assert.Equal(7, refusedWithoutTransaction.IdOrder);
+            Assert.Equal(new[] { "Payment couldn't be completed." }, refusedWithoutTransaction.Errors);
         }
     }
 }

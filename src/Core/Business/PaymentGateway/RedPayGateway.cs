@@ -67,6 +67,7 @@ namespace Core.Business.PaymentGateway
                 if (!paymentData.TryGetValue("APIKey", out object responseApiKeyValue))
                 {
                     result.AddError("APIKey couldn't be retrieved.");
+                    return false;
                 }
                 if ((string)responseApiKeyValue != _paymentMethodComplexModel.PaymentSettings["APIKey"])
                 {
@@ -107,7 +108,10 @@ namespace Core.Business.PaymentGateway
                 return result;
             }
 
-            ValidateResponse();
+            if (!ValidateResponse() && !paymentData.ContainsKey("TransactionNumber"))
+            {
+                return result;
+            }
 
             int transactionNumber = Convert.ToInt32(paymentData["TransactionNumber"]);
             result.IdTransaction = transactionNumber.ToString();
