@@ -239,10 +239,20 @@ namespace Core.Business.Services
                 return result;
             }
 
-            var stateConfiguration = (await _unitOfWork.GetRepository<IDeliveryStateRepository>().Get(ds => ds.Name.Equals(userAddress.State)))
+            if (IsZipCodeDelivery(shoppingParameters))
+            {
+                var zipCodeConfiguration = (await _unitOfWork.GetRepository<IDeliveryZipCodeRepository>().Get(z => z.ZipCode.Equals(userAddress.ZipCode)))
                                                         .FirstOrDefault();
-            if (stateConfiguration == null || !stateConfiguration.DeliveryFree)
-                result.AddError("El estado al que pertenece la direccion del usuario no califica para envio gratuito.");
+                if (zipCodeConfiguration == null || !zipCodeConfiguration.DeliveryFree)
+                    result.AddError("El código postal de la direccion del usuario no califica para envio gratuito.");
+            }
+            else
+            {
+                var stateConfiguration = (await _unitOfWork.GetRepository<IDeliveryStateRepository>().Get(ds => ds.Name.Equals(userAddress.State)))
+                                                        .FirstOrDefault();
+                if (stateConfiguration == null || !stateConfiguration.DeliveryFree)
+                    result.AddError("El estado al que pertenece la direccion del usuario no califica para envio gratuito.");
+            }
 
             var freeDeliveryAmountTotalFrom = Convert.ToDecimal(shoppingParameters[_deliveryMethodConfiguration.FreeDeliveryFromAmount], new CultureInfo("en-US"));
             if (selectedDelivery.Cart.TotalAmount < freeDeliveryAmountTotalFrom)

@@ -253,7 +253,7 @@ namespace Core.Business.Services
                 }
 
                 string htmlTaxContent = string.Empty;
-                foreach (var taxType in storeProducts.ElementAt(0).ProductsItems.ElementAt(0).ApplicableTaxes.Select(x => x.Name).Distinct())
+                foreach (var taxType in tax.Select(x => x.Name).Distinct())
                 {
                     htmlContent = email.SubContent.ElementAt(1).Content;
                     htmlContent = htmlContent.Replace("@TaxName", taxType);

@@ -192,7 +192,10 @@ namespace Core.Business.Services
 			// Confirmar la orden, enviar los mails a la tienda y al usuario y reducir el stock
 			try
 			{
-				await UpdateStatus(orderId, OrderStatusEnum.OrderConfirmed);
+				if (!await UpdateStatus(orderId, OrderStatusEnum.OrderConfirmed))
+				{
+					return false;
+				}
 
 				_logger.LogInformation("Order {id} confirmed", orderId);
 

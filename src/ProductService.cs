@@ -127,6 +127,7 @@ namespace Core.Business.Services
             }
             catch
             {
+                throw;
             }
         }
         

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Core.Models.ApplicationModels;
@@ -46,7 +47,7 @@ namespace Core.Tests
         }
 
         [Fact]
-        public async Task SaleLowersTheStockOfItsItemEachTime()
+        public async Task SaleLowersTheStockOfItsItemEachTimeAndFailsForAnUnknownItem()
         {
             using var db = new MallDatabase();
             var products = db.Products();
@@ -54,6 +55,7 @@ namespace Core.Tests
 
             await products.ReduceProductItemStock(item, 2);
             await products.ReduceProductItemStock(item, 1);
+            await Assert.ThrowsAnyAsync<Exception>(() => products.ReduceProductItemStock(new ProductItem { Id = 999, IdProduct = db.Shirt.Id }, 1));
 
             Assert.Equal(2, db.Find<ProductItem>(item.Id).Stock);
             Assert.Equal(0, db.Find<ProductItem>(db.Shirt.ProductsItems.Last().Id).Stock);

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Core.Business.Services;
 using Core.Models.ApplicationModels;
 using Core.Models.Enums;
+using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -47,6 +48,13 @@ namespace Core.Tests
             Assert.False((await service.VerifySelectedDelivery(Chosen(2, 100), "user-2")).Success);
             Assert.Single((await service.VerifySelectedDelivery(Chosen(3, 0), MallDatabase.UserId)).Errors);
             Assert.Equal("Invalid delivery type.", (await service.VerifySelectedDelivery(Chosen(4, 0), MallDatabase.UserId)).Errors.Single());
+
+            db.Store(new DeliveryZipCode { ZipCode = "44100", Active = true, DeliveryFree = false });
+            await db.Context.Set<Shopping>().Where(s => s.Name == "ZipCodeValidation").ExecuteUpdateAsync(s => s.SetProperty(p => p.Value, "True"));
+            var freeForABigCart = Chosen(3, 0);
+            freeForABigCart.Cart.TotalAmount = 1200;
+            Assert.Equal("El código postal de la direccion del usuario no califica para envio gratuito.",
+                (await service.VerifySelectedDelivery(freeForABigCart, MallDatabase.UserId)).Errors.Single());
         }
 
         [Fact]
