@@ -191,7 +191,7 @@ namespace Core.Business.Services
                     { "@UserName", WebUtility.HtmlEncode(order.AppUser.FirstName + " " + order.AppUser.LastName) },
                 };
 
-                if (order.Shipments.First().IdShipmentType == 1)
+                if (order.Shipments.First().IdShipmentType == (int)Enums.Delivery.Types.Collect)
                 {
                     var address = GetShipmentShoppingAddress(order);
                     values.Add("@UserAddress", WebUtility.HtmlEncode(address.Address1 + ", " + address.City + ", " + address.DeliveryState.Name));
@@ -321,7 +321,7 @@ namespace Core.Business.Services
                     { "@OrderDate", order.CreateDate.Value.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) }
                 };
 
-                if (order.Shipments.First().IdShipmentType == 1)
+                if (order.Shipments.First().IdShipmentType == (int)Enums.Delivery.Types.Collect)
                 {
                     var address = GetShipmentShoppingAddress(order);
                     values.Add("@UserAddress", WebUtility.HtmlEncode(address.Address1 + ", " + address.City + ", " + address.DeliveryState.Name));
@@ -439,7 +439,7 @@ namespace Core.Business.Services
                     { "@OrderDate", order.CreateDate.Value.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) }
                 };
 
-                if (order.Shipments.First().IdShipmentType == 1)
+                if (order.Shipments.First().IdShipmentType == (int)Enums.Delivery.Types.Collect)
                 {
                     var address = GetShipmentShoppingAddress(order);
                     values.Add("@UserAddress", WebUtility.HtmlEncode(address.Address1 + ", " + address.City + ", " + address.DeliveryState.Name));

@@ -95,7 +95,7 @@ namespace Core.Business.Services
 				IdUser = id,
 				Amount = cart.TotalAmount,
 				OrderInfo = serializedOrderItems,
-				IdOrderStatus = 1,
+				IdOrderStatus = (int)OrderStatusEnum.PaymentPending,
 				CreateDate = date
 			};
 
@@ -154,7 +154,7 @@ namespace Core.Business.Services
 
 			query.IncludeProperties ??= "AppUser, OrderStatus, OrderDetails, Shipments";
 
-			var result = await _orderRepository.GetPagedResultsAsync(query, o => o.IdUser == idUser && o.OrderStatus.Id == (_orderPagedResultConfiguration.OrderConfirmedStatusCode ?? 3));
+			var result = await _orderRepository.GetPagedResultsAsync(query, o => o.IdUser == idUser && o.OrderStatus.Id == (_orderPagedResultConfiguration.OrderConfirmedStatusCode ?? (int)OrderStatusEnum.OrderConfirmed));
 
 			return result;
 		}
