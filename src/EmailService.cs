@@ -366,7 +366,7 @@ namespace Core.Business.Services
                 string htmlContentProduct = string.Empty;
                 string htmlContentStore = string.Empty;
 
-                decimal tax2 = 0;
+                decimal ivaTotal = 0;
 
 
                 foreach (var group in stores)
@@ -392,7 +392,7 @@ namespace Core.Business.Services
                     }
 
                     var productsIVA = details.Where(p => p.IdStore == group.Key);
-                    tax2 += TaxForProductList("IVA", productsIVA);
+                    ivaTotal += TaxForProductList("IVA", productsIVA);
                     htmlContent = email.SubContent.ElementAt(1).Content;
                     htmlContent = htmlContent.Replace("@StoreName", store.Name);
                     htmlContent = htmlContent.Replace("@StorePhone2", store.Phone2);
@@ -403,7 +403,7 @@ namespace Core.Business.Services
 
                 values.Add("@Table_Product", htmlContentProduct);
                 values.Add("@Table_Store", htmlContentStore);
-                values.Add("@IVA", tax2.ToString("C").Replace(" ", ""));
+                values.Add("@IVA", ivaTotal.ToString("C").Replace(" ", ""));
                 values.Add("@DeliveryCost", DeliveryCost(order).ToString("C").Replace(" ", ""));
                 values.Add("@RequireInvoice", order.InvoiceRequired ? "SI" : "NO");
 
@@ -504,9 +504,9 @@ namespace Core.Business.Services
                 }
 
 
-                decimal tax1 = TaxForProductList("IVA", details);
+                decimal ivaTotal = TaxForProductList("IVA", details);
                 values.Add("@Table", htmlContentProduct);
-                values.Add("@IVA", tax1.ToString("C").Replace(" ", ""));
+                values.Add("@IVA", ivaTotal.ToString("C").Replace(" ", ""));
                 values.Add("@DeliveryCost", DeliveryCost(order).ToString("C").Replace(" ", ""));
                 values.Add("@RequireInvoice", order.InvoiceRequired ? "SI" : "NO");
 
