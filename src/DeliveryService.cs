@@ -75,7 +75,7 @@ namespace Core.Business.Services
 
         public async Task<GenericResult> AssignDeliveryToOrder(Order order, SelectedDelivery selectedDelivery)
         {
-            var sets = new JsonSerializerSettings
+            var jsonSerializerSettings = new JsonSerializerSettings
             {
                 PreserveReferencesHandling = PreserveReferencesHandling.Objects
             };
@@ -85,21 +85,21 @@ namespace Core.Business.Services
 
             if (selectedDelivery.IdType == (int)Enums.Delivery.Types.Collect)
             {
-                DeliveryShoppingAddress shopAddress = ((IEnumerable<DeliveryShoppingAddress>) await ((IDeliveryShoppingAddressRepository)_unitOfWork.GetRepository<IDeliveryShoppingAddressRepository>())
+                DeliveryShoppingAddress shopAddress = (await _unitOfWork.GetRepository<IDeliveryShoppingAddressRepository>()
                     .Get(sa => sa.Id == selectedDelivery.IdShoppingAddress, null, "DeliveryState"))
                     .AsQueryable().AsNoTracking().FirstOrDefault();
                 
-                shippingAddressSerialized = JsonConvert.SerializeObject(shopAddress, sets);
+                shippingAddressSerialized = JsonConvert.SerializeObject(shopAddress, jsonSerializerSettings);
             }
             else
             {
-                Address address = ((IEnumerable<Address>) await ((IAddressRepository)_unitOfWork.GetRepository<IAddressRepository>())
+                Address address = (await _unitOfWork.GetRepository<IAddressRepository>()
                     .Get(a => a.Id == selectedDelivery.IdUserAddress))
                     .AsQueryable().AsNoTracking().FirstOrDefault();
 
                 address.User = null;
 
-                shippingAddressSerialized = JsonConvert.SerializeObject(address, sets);
+                shippingAddressSerialized = JsonConvert.SerializeObject(address, jsonSerializerSettings);
             }
             
             if (!await _shipmentService.CreateShipment(
@@ -184,7 +184,7 @@ namespace Core.Business.Services
 
         private async Task<Delivery> BuildCollectAtStoreOptionAsync()
         {
-            var address = await ((IDeliveryShoppingAddressRepository)_unitOfWork.GetRepository<IDeliveryShoppingAddressRepository>())
+            var address = await _unitOfWork.GetRepository<IDeliveryShoppingAddressRepository>()
                                                                     .Get(sa => sa.Active, null, "DeliveryState");
 
             var collectDelivery = new Delivery
