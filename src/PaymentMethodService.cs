@@ -51,7 +51,7 @@ namespace Core.Business.Services
                 .GetRepository<IPaymentMethodRepository>()
                 .Get(p => p.Active).Result
                 .First();
-            var paymentMethodFactory = Activator.CreateInstance<PaymentMethodFactory>();
+            var paymentMethodFactory = new PaymentMethodFactory();
             // The stored Name must equal the simple class name of a gateway type in the factory's
             // assembly, so renaming either side breaks gateway creation.
             var type = typeof(PaymentMethodFactory).Assembly.FindType(t => t.Name == activePaymentMethod.Name);
@@ -59,7 +59,7 @@ namespace Core.Business.Services
             // into a string dictionary.
             var settings = activePaymentMethod.Settings.Deserialize<Dictionary<string, string>>();
             var paymentMethod = paymentMethodFactory
-                .CreatePaymentMethodAsync(type, settings, order, activePaymentMethod.Id, _orderService);
+                .CreatePaymentMethod(type, settings, order, activePaymentMethod.Id, _orderService);
 
             return paymentMethod;
         }

@@ -14,7 +14,7 @@ namespace Core.Tests
         [Fact]
         public void RedPayGatewayRejectsNotificationsWithAnotherApiKeyNoReferenceOrARefusedPayment()
         {
-            var gateway = new PaymentMethodFactory().CreatePaymentMethodAsync(typeof(RedPayGateway), Settings, null, 1, null);
+            var gateway = new PaymentMethodFactory().CreatePaymentMethod(typeof(RedPayGateway), Settings, null, 1, null);
 
             var otherKey = gateway.ValidatePayment(new Dictionary<string, object>
             {

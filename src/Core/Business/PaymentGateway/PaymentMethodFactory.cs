@@ -12,7 +12,7 @@ namespace Core.Business.PaymentGateway
         /// Builds the gateway type with its settings and order; the gateway reads the payment method
         /// id and the order service, in that order, from its list.
         /// </summary>
-        public IGenericPaymentMethod CreatePaymentMethodAsync(Type type, Dictionary<string, string> settings, Order order,
+        public IGenericPaymentMethod CreatePaymentMethod(Type type, Dictionary<string, string> settings, Order order,
             int paymentMethodId, IOrderService orderService)
         {
             return (IGenericPaymentMethod)Activator.CreateInstance(type, settings, order,
